@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class APIManager : MonoBehaviour
 {
     public static APIManager Api;
-    string ApiUrl = "http://api.service.example/api/index.php";
+    public string ApiUrl = "http://api.service.example/api/index.php";
     private string urlUpdate;
     private string description;
 

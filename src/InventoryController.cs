@@ -24,7 +24,7 @@ public class InventoryController : MonoBehaviour {
 	public void GetInventoryItem(){
 		if (GetInventory() != string.Empty) {
 			string itemString = GetInventory() + ",";
-			int[] itemArray = new int[itemString.Length/2];
+			int[] itemArray = new int[itemString.Split(',').Length - 1];
 			int count = 0;
 			
 			while (itemString != string.Empty){

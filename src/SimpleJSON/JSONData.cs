@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+
+namespace SimpleJSON
+{
+    /// <summary>
+    /// A value: a string, number, true, false or null, kept as its text.
+    /// </summary>
+    public class JSONData : JSONNode
+    {
+        private string m_Data;
+
+        public JSONData(string aData)
+        {
+            m_Data = aData;
+        }
+
+        public override string Value
+        {
+            get { return m_Data; }
+            set { m_Data = value; }
+        }
+
+        public override string ToString()
+        {
+            return "\"" + Escape(m_Data) + "\"";
+        }
+
+        public override void Serialize(BinaryWriter aWriter)
+        {
+            aWriter.Write((byte)JSONBinaryTag.Value);
+            aWriter.Write(m_Data);
+        }
+    }
+}
