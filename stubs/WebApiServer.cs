@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 
 public class WebApiServer : IDisposable
@@ -29,7 +30,7 @@ public class WebApiServer : IDisposable
         url = "http://127.0.0.1:" + port + "/api/index.php";
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
-        Serve();
+        Task.Run(Serve);
     }
 
     // The protocol's key: Common's, with the month and year.
@@ -56,7 +57,7 @@ public class WebApiServer : IDisposable
         return Encoding.UTF8.GetString(Xor(Convert.FromBase64String(text)));
     }
 
-    async void Serve()
+    async Task Serve()
     {
         while (listener.IsListening)
         {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -29,10 +30,10 @@ namespace UnityEngine
                 if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value))
                     request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
             }
-            Fetch(request);
+            Task.Run(() => Fetch(request));
         }
 
-        async void Fetch(HttpRequestMessage request)
+        async Task Fetch(HttpRequestMessage request)
         {
             try
             {
