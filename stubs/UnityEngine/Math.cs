@@ -55,11 +55,6 @@ namespace UnityEngine
                 return target;
             return current + d * (maxDistanceDelta / distance);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
-        }
     }
 
     public struct Vector2
