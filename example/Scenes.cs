@@ -71,7 +71,6 @@ public static class Scenes
         Add<Animator>("IAPProducts", purchase.boardIAP).SetInteger("State", 1);
         purchase.productIAP = 1;
         purchase.limitIAPProduct = 3;
-        purchase.limitProduct = 4;
         purchase.boardCard = Make("boardCard", canvas, false);
         purchase.CardListProducts = Make("CardListProducts", purchase.boardCard);
         purchase.CardInfor = Make("CardInfor", purchase.boardCard);
