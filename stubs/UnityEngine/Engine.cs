@@ -76,11 +76,11 @@ namespace UnityEngine
                     Call(mb, "Update");
             }
             Contacts();
-            foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+            foreach (Animator animator in Object.FindObjectsOfType<Animator>().Where(a => a.enabled))
             {
                 foreach (MonoBehaviour mb in animator.gameObject.components.OfType<MonoBehaviour>().ToList())
                 {
-                    if (animator.enabled && Runs(mb))
+                    if (Runs(mb))
                         Call(mb, "OnAnimatorMove");
                 }
             }
@@ -91,7 +91,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Scripts()
         {
-            return objects.ToList().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
+            return objects.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
         }
 
         static bool Runs(MonoBehaviour mb)
