@@ -68,7 +68,8 @@ public static class Scenes
         PurchaseController purchase = Add<PurchaseController>("PurchaseController");
         game.purController = purchase;
         purchase.boardIAP = Make("boardIAP", canvas, false);
-        Add<Animator>("IAPProducts", purchase.boardIAP).SetInteger("State", 1);
+        purchase.iapProduct = Add<Animator>("IAPProducts", purchase.boardIAP);
+        purchase.iapProduct.SetInteger("State", 1);
         purchase.productIAP = 1;
         purchase.limitIAPProduct = 3;
         purchase.boardCard = Make("boardCard", canvas, false);
@@ -139,7 +140,7 @@ public static class Scenes
     {
         ExamManager exam = Add<ExamManager>("ExamManager");
         exam.questionData = Resources.Load<TextAsset>("QuestionData");
-        exam.homeButton = Act("Home");
+        exam.homeButton = Act("Home", () => Application.LoadLevel("MainMenu"));
         exam.questionDes = Add<Text>("Question");
         exam.anwserButton = new Button[4];
         exam.anwserShadow = new Image[4];
@@ -251,7 +252,7 @@ public static class Scenes
         fish10.xMin = fish10.yMin = -4;
         fish10.xMax = fish10.yMax = 4;
         fish10.zMax = 1;
-        Make("Fish10Body", fish10.gameObject, false).AddComponent<Collider2D>();
+        Make("Fish10Body", fish10.gameObject).AddComponent<Collider2D>();
         LeafMovement leaf = Add<LeafMovement>("Leaf");
         leaf.xMinStart = leaf.xMinEnd = -5;
         leaf.xMaxStart = leaf.xMaxEnd = 5;

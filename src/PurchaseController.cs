@@ -53,7 +53,7 @@ public class PurchaseController : MonoBehaviour
 	public string stsGift  = "onGift";
 	void Awake ()
 	{		
-		iapProduct = boardIAP.GetComponentInChildren<Animator>(true);
+		
 	}
 
 	public void OnPurchaseMenu()

@@ -35,7 +35,8 @@ public class ExamTests
         Assert.Equal("1", Play.Text("Point"));
 
         exam.HomeButton();
-        Assert.Equal(1, Play.Count("Interaction Home runs"));
+        Play.Frames(Host.Frame);
+        Assert.NotNull(Play.Find("GameManager"));
     }
 
     static void Answer(ExamManager exam, params bool[] right)

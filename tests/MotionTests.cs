@@ -21,15 +21,13 @@ public class MotionTests
     }
 
     [Fact]
-    public void TheLesson10FishFliesOnceAColliderIsFound()
+    public void TheLesson10FishFliesOnceItsColliderIsFoundAndTakesANewPathAfterEachFlight()
     {
         Play.Load("Aquarium");
         FishMovementLesson10 fish = Play.One<FishMovementLesson10>();
-        Play.Frames(1f);
-        Assert.False(fish.flying);
-        fish.transform.FindChild("Fish10Body").gameObject.SetActive(true);
-        Play.Frames(2 * Host.Frame);
         Assert.True(fish.flying && fish.flied);
+        Play.Frames(fish.flyTime + 0.05f);
+        Assert.InRange(fish.restartTime, 0, 0.1f);
     }
 
     [Fact]

@@ -58,8 +58,9 @@ namespace UnityEngine.UI
             get { return m_IsOn; }
             set
             {
-                m_IsOn = value;
-                if (value && group != null)
+                // A group that does not allow switch off (Unity's default) keeps its only toggle on.
+                m_IsOn = value || (group != null && !group.ActiveToggles().Any(t => t != this));
+                if (m_IsOn && group != null)
                 {
                     foreach (Toggle other in group.Toggles().Where(t => t != this))
                         other.m_IsOn = false;
