@@ -65,7 +65,7 @@ public class Host
         }
     }
 
-    // <object> <member> [value], load <scene>, key <KeyCode>, wait <seconds>
+    // <object> <member> [value], load <scene>, key <KeyCode>, wait <seconds>, show <object>
     public void Run(string line)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -80,6 +80,11 @@ public class Host
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
             else if (words[0] == "wait")
                 seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
+            else if (words[0] == "show")
+            {
+                Show(string.Join(" ", words.Skip(1)));
+                seconds = 0;
+            }
             else
                 Call(words[0], words[1], words.Length > 2 ? words[2] : null);
             Frames(seconds);
@@ -117,6 +122,47 @@ public class Host
             }
         }
         go.SendMessage(member, value);
+    }
+
+    // Prints what a player sees of the object, inactive ones too, and of its engine, UI and AC
+    // components; the game's own scripts are left out.
+    static void Show(string objectName)
+    {
+        GameObject go = Resources.FindObjectsOfTypeAll<GameObject>().OrderBy(o => !o.activeInHierarchy).FirstOrDefault(o => o.name == objectName);
+        if (go == null)
+        {
+            Console.WriteLine("No object " + objectName);
+            return;
+        }
+        Transform t = go.transform;
+        List<string> seen = new List<string> { go.name, go.activeInHierarchy ? "active" : "inactive", "tag " + go.tag,
+            "position " + Numbers(t.position.x, t.position.y, t.position.z), "angles " + Numbers(t.eulerAngles.x, t.eulerAngles.y, t.eulerAngles.z),
+            "scale " + Numbers(t.localScale.x, t.localScale.y, t.localScale.z) };
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            Color? color = c is Graphic ? ((Graphic)c).color : c is SpriteRenderer ? ((SpriteRenderer)c).color : (Color?)null;
+            if (color != null)
+                seen.Add(c.GetType().Name + (c is Image ? " " + (((Image)c).sprite == null ? "no sprite" : ((Image)c).sprite.name) : "")
+                    + " colour " + Numbers(color.Value.r, color.Value.g, color.Value.b, color.Value.a));
+            if (c is Button)
+                seen.Add("Button interactable " + ((Button)c).interactable);
+            if (c is Toggle)
+                seen.Add("Toggle isOn " + ((Toggle)c).isOn);
+            Animator animator = c as Animator;
+            if (animator != null)
+                seen.Add("Animator speed " + Numbers(animator.speed) + string.Concat(animator.parameters.Select(p => " " + p.name + " " + Numbers(animator.GetFloat(p.name)))));
+            AudioSource audio = c as AudioSource;
+            if (audio != null)
+                seen.Add("AudioSource " + (audio.clip == null ? "no clip" : audio.clip.name) + (audio.loop ? " loop" : "") + (audio.isPlaying ? " playing" : " stopped"));
+            if (c is AC.Char)
+                seen.Add("Char " + ((AC.Char)c).charState + " " + ((AC.Char)c).walkAnimSprite);
+        }
+        Console.WriteLine(string.Join(", ", seen));
+    }
+
+    static string Numbers(params float[] values)
+    {
+        return "(" + string.Join(" ", values.Select(v => v.ToString("0.##", CultureInfo.InvariantCulture))) + ")";
     }
 
     // Prints each Text and InputField whose text changed.

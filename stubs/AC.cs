@@ -1,10 +1,11 @@
 // Stand-in for Adventure Creator (AC): an Interaction logs its name and, a frame later as an
-// action list runs, does what the scene hung on it; GlobalVariables keep booleans and floats by id;
-// the runtime inventory keeps the items added; the cursor manager keeps its display; a Char keeps
-// its state and walk animation.
+// action list runs, does what the scene hung on it; GlobalVariables keep booleans and floats by id
+// and log each value set; the runtime inventory keeps the items added; the cursor manager keeps its
+// display and logs each change; a Char keeps its state and walk animation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace AC
@@ -34,6 +35,7 @@ namespace AC
 
         public static void SetBooleanValue(int id, bool value)
         {
+            Debug.Log("Global variable " + id + " = " + value);
             booleans[id] = value;
         }
 
@@ -46,6 +48,7 @@ namespace AC
 
         public static void SetFloatValue(int id, float value)
         {
+            Debug.Log("Global variable " + id + " = " + value.ToString(CultureInfo.InvariantCulture));
             floats[id] = value;
         }
 
@@ -76,7 +79,18 @@ namespace AC
 
     public class CursorManager
     {
-        public CursorDisplay cursorDisplay = CursorDisplay.Always;
+        CursorDisplay display = CursorDisplay.Always;
+
+        public CursorDisplay cursorDisplay
+        {
+            get { return display; }
+            set
+            {
+                if (value != display)
+                    Debug.Log("Cursor display " + value);
+                display = value;
+            }
+        }
     }
 
     public static class KickStarter

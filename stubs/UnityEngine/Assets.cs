@@ -1,10 +1,12 @@
 // Stand-in for the Unity engine's assets and their components: Resources.Load (a .wav clip or a
-// .txt text out of the Resources folder that the game ships), TextAsset, AudioClip, AudioSource,
+// .txt text out of the Resources folder that the game ships; FindObjectsOfTypeAll, the objects of
+// the scenes, inactive ones too), TextAsset, AudioClip, AudioSource,
 // Sprite, SpriteRenderer, Texture2D, Material, CanvasRenderer, Animator (its parameters and the
 // state it plays) and Collider2D (a circle of that radius).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -20,6 +22,11 @@ namespace UnityEngine
             if (typeof(T) == typeof(TextAsset) && File.Exists(file + ".txt"))
                 asset = new TextAsset(File.ReadAllText(file + ".txt"));
             return (T)asset;
+        }
+
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            return Engine.objects.SelectMany(go => go.components.Cast<Object>().Prepend(go)).OfType<T>().ToArray();
         }
 
         // Seconds of sound: the size of the data chunk over the format's bytes a second.
@@ -128,8 +135,13 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+        readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public float speed = 1f;
+
+        public AnimatorControllerParameter[] parameters
+        {
+            get { return values.Keys.Select(key => new AnimatorControllerParameter { name = key }).ToArray(); }
+        }
 
         public void Play(string stateName, int layer = -1)
         {
@@ -138,7 +150,7 @@ namespace UnityEngine
 
         public void SetInteger(string id, int value)
         {
-            parameters[id] = value;
+            values[id] = value;
         }
 
         public int GetInteger(string id)
@@ -148,15 +160,20 @@ namespace UnityEngine
 
         public void SetFloat(string id, float value)
         {
-            parameters[id] = value;
+            values[id] = value;
         }
 
         public float GetFloat(string id)
         {
             float value;
-            parameters.TryGetValue(id, out value);
+            values.TryGetValue(id, out value);
             return value;
         }
+    }
+
+    public class AnimatorControllerParameter
+    {
+        public string name;
     }
 
     public class Collider2D : Behaviour
