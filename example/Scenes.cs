@@ -307,7 +307,7 @@ public static class Scenes
         stealth.Stop = Act("Stop");
         ParkMiniGame park = Add<ParkMiniGame>("ParkMiniGame");
         park.player = player;
-        park.Jump = Act("Jump");
+        park.Jump = Act("Jump", park.StopJump);
         Add<PlayerSetting>("PlayerSetting").playerAnim = player.gameObject.AddComponent<Animator>();
         Add<RootMotionScript>("Runner").GetComponent<Animator>().SetFloat("Runspeed", 2);
 

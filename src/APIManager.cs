@@ -52,7 +52,7 @@ public class APIManager : MonoBehaviour
             }
             yield return null;
         }
-        if (!isTimeout)
+        if (!isTimeout && string.IsNullOrEmpty(www.error))
         {
             GameManager.Instance.MenuWaiting.SetActive (false);
             switch (whatRequest)

@@ -74,8 +74,7 @@ public class CatchFish : MonoBehaviour {
 				{
 					targetObj.x += offset;
 				}
-				// MoveTowards starts from this object's position, not the parent's.
-				parent.transform.position = Vector3.MoveTowards(transform.position, targetObj, step);
+				parent.transform.position = Vector3.MoveTowards(parent.transform.position, targetObj, step);
 				
 				if(!animReady)
 				{
@@ -109,13 +108,12 @@ public class CatchFish : MonoBehaviour {
 
 	public void OnTriggerEnter2D(Collider2D collider) 
 	{
-		// Only the first "fish" trigger while catching counts. This path reads parent, so parent
-		// must be assigned.
+		// Only the first "fish" trigger while catching counts. Sides are swapped with a parent, as in Update.
 		if(collider.tag == "fish" && catching)
 		{
 			catching = false;
 
-			if (parent.transform.position.x <= target.transform.position.x)
+			if (parent != null ? parent.transform.position.x <= target.transform.position.x : transform.position.x > target.transform.position.x)
 			{
 				catchedRight.Interact();
 			}

@@ -17,6 +17,7 @@ public class ParkMiniGame : MonoBehaviour {
 		// Jump runs only while movement is enabled by StartMove and isJump is false.
 		if(isStartMove && !isJump)
 		{
+			isJump = true;
 			Jump.Interact();
 		}
 	}

@@ -61,6 +61,7 @@ public class LessonGameTests
         Play.Load("CatchFish");
         CatchFish catcher = Play.One<CatchFish>();
         Assert.False(catcher.colliders[0].activeSelf);
+        catcher.transform.localPosition = new Vector3(0, 0.5f);
         catcher.CatchObject(0);
         Assert.True(catcher.colliders[0].activeSelf);
         Play.Frames(3f);
@@ -84,5 +85,8 @@ public class LessonGameTests
         Assert.True(catcher.transform.position.x < -1);
         Assert.Equal(1, Play.Count("Interaction catchRight runs"));
         Assert.True(catcher.catching);
+        Play.Frames(3f);
+        Assert.Equal(1, Play.Count("Interaction catchedRight runs"));
+        Assert.Equal(1, Play.Count("Interaction checkFish runs"));
     }
 }

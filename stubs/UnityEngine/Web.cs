@@ -15,6 +15,7 @@ namespace UnityEngine
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
         byte[] body = new byte[0];
+        string failure;
 
         public WWW(string url) : this(url, null, null)
         {
@@ -40,9 +41,12 @@ namespace UnityEngine
                 HttpResponseMessage response = await client.SendAsync(request, cancel.Token);
                 if (response.IsSuccessStatusCode)
                     body = await response.Content.ReadAsByteArrayAsync();
+                else
+                    failure = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                failure = e.Message;
             }
             done = true;
         }
@@ -55,6 +59,12 @@ namespace UnityEngine
         public string text
         {
             get { return done ? Encoding.UTF8.GetString(body) : string.Empty; }
+        }
+
+        // Null unless the request failed, as Unity's.
+        public string error
+        {
+            get { return done ? failure : null; }
         }
 
         public void LoadImageIntoTexture(Texture2D tex)
