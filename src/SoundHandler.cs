@@ -32,7 +32,7 @@ public class SoundHandler : MonoBehaviour {
 	public int PlaySound(string clipName, bool loop){
 		AudioClip audioClip = Resources.Load<AudioClip>("Sound/" + clipName);
 
-		GameObject soundGameObject = Instantiate(soundPrefab) as GameObject;
+		GameObject soundGameObject = Instantiate(soundPrefab);
 		soundGameObject.transform.parent = transform;
 		Sound s = soundGameObject.GetComponent<Sound>();
 		
