@@ -106,7 +106,6 @@ public class APIManager : MonoBehaviour
                     js_code = ParseJson(www.text);
                     if (js_code != null)
                     {
-                        string info = js_code["SystemMessage"].Value;
                         var arrayNode = js_code["SystemMessage"].AsArray;
                         for (int i = 0; i < arrayNode.Count; i++)
                         {

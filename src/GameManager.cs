@@ -533,8 +533,7 @@ public class GameManager : MonoBehaviour
 
     public void OnCheckSystemUpdate()
     {
-        var phoneNumber = GetPhoneNumber();
-        APIManager.Api.CheckSystemUpdate(Common.Api.GetAppVersion(), Common.Api.GetDeviceType(), Common.Api.GetDeviceID(), Common.Api.GetPublisher(), phoneNumber);
+        APIManager.Api.CheckSystemUpdate(Common.Api.GetAppVersion(), Common.Api.GetDeviceType(), Common.Api.GetDeviceID(), Common.Api.GetPublisher(), GetPhoneNumber());
     }
 
     public void SaveUser()

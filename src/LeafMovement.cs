@@ -51,10 +51,6 @@ public class LeafMovement : MonoBehaviour {
 		// From 3 to 9 points beyond the start and one extra.
 		pointCount = Random.Range (3, 10);
 		
-		Vector3 iStart;
-		iStart = new Vector3 ();
-		iStart.x = xStart;
-		iStart.y = yStart;
 		// The leaf jumps to a random start at z 0, and the path is built from there.
 		transform.position = new Vector3 (xStart, yStart, 0);
 		

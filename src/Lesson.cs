@@ -16,8 +16,7 @@ public class Lesson {
 	
 	public void AddQuestion(int qID, string q)
 	{
-		Question _addQuestion = new Question(qID, q);
-		questions.Add(_addQuestion);
+		questions.Add(new Question(qID, q));
 		
 		questionNumber ++;
 	}
